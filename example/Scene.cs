@@ -54,7 +54,9 @@ public class Scene {
         game.scoreSound = new AudioClip { name = "score" };
         game.gameOverMusic = new AudioClip { name = "game over music" };
 
-        behaviours = new List<Behaviour> { game, game.instructionsTween };
+        // Unity leaves the order between scripts open; the tween goes first, so that the labels the
+        // controller sets in the same frame match the round that the tween's end moved to.
+        behaviours = new List<Behaviour> { game.instructionsTween, game };
         foreach (Behaviour behaviour in behaviours) {
             Call(behaviour, "Awake");
         }
