@@ -1,11 +1,11 @@
 // Host example: does the part that Unity and the scene would play for AsWeAreController. It builds the
 // scene's objects and fills the controller's fields as the inspector would, calls Awake and Start, then
 // Update on every enabled behaviour each frame, and turns a team's key (Z or M) into a click of its button.
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System;
 using UnityEngine;
 
 public class Scene {
